@@ -96,11 +96,11 @@ namespace UnityEngine
 			}
 			foreach (Routine routine in routines.ToList())
 			{
-				if (routines.Contains(routine) && routine.owner != null && routine.frame < frame && routine.until <= Time.time) Step(routine);
+				if (routines.Contains(routine) && routine.frame < frame && routine.until <= Time.time) Step(routine);
 			}
 			foreach (Repeat repeat in invokes.ToList())
 			{
-				for (; repeat.owner != null && repeat.next <= Time.time; repeat.next += repeat.rate) repeat.owner.Call(repeat.method);
+				for (; repeat.next <= Time.time; repeat.next += repeat.rate) repeat.owner.Call(repeat.method);
 			}
 			foreach (var due in destroys.Where(d => d.time <= Time.time).ToList())
 			{
