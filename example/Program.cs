@@ -61,7 +61,7 @@ public static class Program
 	/// <summary>Prints each active object with what it shows, then the scene, time scale and cursor.</summary>
 	static void Look()
 	{
-		foreach (GameObject shown in Host.Objects.Where(g => g.activeInHierarchy))
+		foreach (GameObject shown in Host.Objects)
 		{
 			string line = shown.name + " " + shown.transform.position;
 			foreach (Graphic graphic in shown.GetComponents<Graphic>())

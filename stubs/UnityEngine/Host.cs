@@ -32,8 +32,8 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
 		static int frame;
 
-		/// <summary>The objects in the scene, prefabs left out.</summary>
-		public static List<GameObject> Objects => objects.Where(g => g.inScene).ToList();
+		/// <summary>The active objects in the scene, prefabs left out.</summary>
+		public static List<GameObject> Objects => objects.Where(g => g.inScene && g.activeInHierarchy).ToList();
 
 		/// <summary>Released in the next frame.</summary>
 		public static void Press(KeyCode key) => nextKeys.Add(key);
@@ -179,12 +179,12 @@ namespace UnityEngine
 		}
 
 		static List<MonoBehaviour> Scripts() =>
-			Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
+			Objects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
 
 		static bool Runs(MonoBehaviour script) => script.enabled && script.gameObject.activeInHierarchy && script != null;
 
 		internal static List<Collider> Colliders() =>
-			Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+			Objects.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
 
 		/// <summary>Calls OnTriggerEnter once for each new overlap of a collider with a trigger, on both
 		/// objects and their parents.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public static Camera main => Host.Objects.Where(g => g.CompareTag("MainCamera") && g.activeInHierarchy)
+		public static Camera main => Host.Objects.Where(g => g.CompareTag("MainCamera"))
 			.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 	}
 

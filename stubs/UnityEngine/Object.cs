@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
 
-		public static T FindObjectOfType<T>() => Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
+		public static T FindObjectOfType<T>() => Host.Objects.SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
 
 		/// <summary>Clones the object with its children and scripts; references to parts of the original
 		/// point at the clone's own parts.</summary>
@@ -129,7 +129,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() =>
 			GetComponents<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
 
-		public static GameObject Find(string name) => Host.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		public static GameObject Find(string name) => Host.Objects.FirstOrDefault(g => g.name == name);
 	}
 
 	public class Component : Object
