@@ -84,6 +84,7 @@ public class Player : MonoBehaviour
 	void Start()
 	{
 		playerTransform = transform;
+		weaponRestPosition = weapon.localPosition;
 		GameMenu.onGameMenuVisibilityChanged += OnGameMenuVisibilityChanged;
 		EnemyBot.onEnemyDamagedPlayer += OnEnemyDamagedPlayer;
 	}
@@ -300,11 +301,13 @@ public class Player : MonoBehaviour
 		}
 	}
 
+	private Vector3 weaponRestPosition;
+
 	private IEnumerator AnimateWeaponKickback()
 	{
-		Vector3 originalPosition = weapon.localPosition;
-		// Moves back 0.01 per frame until 0.1 from the start, then forward again, ending snapped
-		// to the exact start.
+		Vector3 originalPosition = weaponRestPosition;
+		// Moves back 0.01 per frame until 0.1 from the rest position, then forward again, ending snapped
+		// to the exact rest position kept at Start, which a kickback begun during another can't displace.
 		while (Mathf.Abs(weapon.localPosition.z - originalPosition.z) < 0.1f)
 		{
 			weapon.localPosition =
