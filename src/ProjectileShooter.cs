@@ -24,13 +24,13 @@ public class ProjectileShooter : MonoBehaviour
 		// Spawned 2 direction lengths out, beyond the smoke at 1, so it doesn't touch the shooter.
 		GameObject newProjectileObj = Instantiate(projectilePrefab,
 			transform.position + shootDirection * 2,
-			transform.rotation) as GameObject;
+			transform.rotation);
 		Projectile projectile = newProjectileObj.GetComponent<Projectile>();
 		projectile.SetDirection(shootDirection);
 
 		GameObject smoke = Instantiate(smokePrefab,
 										transform.position + shootDirection,
-										Quaternion.LookRotation(Vector3.up)) as GameObject;
+										Quaternion.LookRotation(Vector3.up));
 		Destroy(smoke, 2.0f);
 	}
 }
