@@ -305,10 +305,9 @@ public class Player : MonoBehaviour
 
 	private IEnumerator AnimateWeaponKickback()
 	{
-		Vector3 originalPosition = weaponRestPosition;
 		// Moves back 0.01 per frame until 0.1 from the rest position, then forward again, ending snapped
 		// to the exact rest position kept at Start, which a kickback begun during another can't displace.
-		while (Mathf.Abs(weapon.localPosition.z - originalPosition.z) < 0.1f)
+		while (Mathf.Abs(weapon.localPosition.z - weaponRestPosition.z) < 0.1f)
 		{
 			weapon.localPosition =
 				new Vector3(
@@ -318,7 +317,7 @@ public class Player : MonoBehaviour
 			yield return null;
 		}
 
-		while (weapon.localPosition.z < originalPosition.z)
+		while (weapon.localPosition.z < weaponRestPosition.z)
 		{
 			weapon.localPosition =
 				new Vector3(
@@ -327,6 +326,6 @@ public class Player : MonoBehaviour
 				  weapon.localPosition.z + 0.01f);
 			yield return null;
 		}
-		weapon.localPosition = new Vector3(weapon.localPosition.x, weapon.localPosition.y, originalPosition.z);
+		weapon.localPosition = new Vector3(weapon.localPosition.x, weapon.localPosition.y, weaponRestPosition.z);
 	}
 }
