@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
 using Xunit;
 
-/// <summary>One test for each job of the game, in the order of the jobs' list.</summary>
+/// <summary>One test for each job of the game.</summary>
 public class Jobs : Play
 {
 	[Fact]
